@@ -373,8 +373,7 @@ namespace Obstacleball
                     int totalQty = Convert.ToInt32(TotalScore.Text.Substring(7));
                     TotalScore.Text = String.Format("Score: {0}", (totalQty - 5).ToString());
                     TotalScore.FontFamily = this.FontFamily;
-                    // The colour test uses the score before the 5-point deduction.
-                    if (totalQty > this.maxBestResult)
+                    if (totalQty - 5 > this.maxBestResult)
                         TotalScore.Foreground = new SolidColorBrush(Color.FromArgb(0xff, 0xdf, 0xdf, 0x00));
                     else
                         TotalScore.Foreground = new SolidColorBrush(Colors.LightGray);
