@@ -1,0 +1,10 @@
+namespace Obstacleball
+{
+    public partial class ObstacleBallControlsView : ObstacleBallView
+    {
+        public ObstacleBallControlsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

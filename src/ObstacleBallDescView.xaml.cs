@@ -1,0 +1,10 @@
+namespace Obstacleball
+{
+    public partial class ObstacleBallDescView : ObstacleBallView
+    {
+        public ObstacleBallDescView()
+        {
+            InitializeComponent();
+        }
+    }
+}
