@@ -1,0 +1,10 @@
+namespace Obstacleball
+{
+    public partial class ObstacleBallStatisticsView : ObstacleBallView
+    {
+        public ObstacleBallStatisticsView()
+        {
+            InitializeComponent();
+        }
+    }
+}
