@@ -150,13 +150,18 @@ namespace Obstacleball
         void client_GetBestResultsInfoCompleted(object sender, GameService.GetBestResultsInfoCompletedEventArgs e)
         {
             // This handler assumes statView exists; it is created before the request is sent.
-            statView.resultsInfoView.ItemsSource = e.Result;
+            if (e.Error == null)
+                statView.resultsInfoView.ItemsSource = e.Result;
+            else
+                MessageBox.Show("Connection with Internet is not set or it was lost!");
             statView.downloadStatisticsInfo.Visibility = Visibility.Collapsed;
            
         }
 
         void client_GetBestResultsBoundaryCompleted(object sender, GameService.GetBestResultsBoundaryCompletedEventArgs e)
         {
+            if (e.Error != null)
+                return;
             // Result is expected as [min, max] of the stored best scores.
             BestScore.Text = "The best result: " + e.Result[1];
             maxBestResult = e.Result[1];
