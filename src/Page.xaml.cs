@@ -368,7 +368,7 @@ namespace Obstacleball
             // The ball box is offset by 22, half its size, since Position is the centre.
             Rect ballPosition = new Rect(physicsController.PhysicsObjects["ball"].BodyObject.Position.X - 22, physicsController.PhysicsObjects["ball"].BodyObject.Position.Y - 22, ball.Width, ball.Height);
             // Clicks on the ball itself are ignored so the obstacle is never placed on top of it.
-            Point clickPoint = new Point((float)e.GetPosition(this).X, (float)e.GetPosition(this).Y);
+            Point clickPoint = new Point(e.GetPosition(this).X, e.GetPosition(this).Y);
             if (playCanvas.Contains(clickPoint))
             {
                 if(!ballPosition.Contains(clickPoint))
